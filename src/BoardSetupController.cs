@@ -483,11 +483,16 @@ public class BoardSetupController : MonoBehaviour
     [ContextMenu("Populate saveId")]
     void PopulateSaveId()
     {
+        int id = 1;
+        foreach (SaveElement element in GetComponentsInChildren<SaveElement>(true))
+            element.saveId = id++;
     }
 
     [ContextMenu("Reset saveId")]
     void ResetSaveId()
     {
+        foreach (SaveElement element in GetComponentsInChildren<SaveElement>(true))
+            element.saveId = 0;
     }
 
     #endregion

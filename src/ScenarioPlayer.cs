@@ -1080,6 +1080,14 @@ public class ScenarioPlayer : MonoBehaviour
         {
             if (f.info.type == FollowupInfo.Type.Card && f.isTirggered)
             {
+                Card card = GetCardByID(GetCardByID(f.info.id).followupID);
+                popupsMangager.Push(delegate ()
+                {
+                    popupsMangager.phaseReminderScreen.ShowCustomMessage(card.title, RoundPhase.Event,
+                                                                         card.GetText(difficulty),
+                                                                         popupsMangager.Tick, popupsMangager.Back,
+                                                                         instantScrollTop: true);
+                });
             }
         }
     }

@@ -1,0 +1,4 @@
+public static class BoardElementVisibleSide
+{
+    public const int Token = 0;
+}

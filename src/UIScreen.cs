@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+public class UIScreen : MonoBehaviour
+{
+    public UnityEvent onShow = new UnityEvent();
+}
