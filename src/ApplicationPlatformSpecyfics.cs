@@ -34,6 +34,7 @@ public class ApplicationPlatformSpecyfics : MonoBehaviour
 
     private void Awake()
     {
+        _instance = this;
         PreparePlatformSpecificElements();
     }
 

@@ -385,8 +385,6 @@ public class ScenarioPlayer : MonoBehaviour
             roundNumber = roundNumberOverride;
         }
 
-        roundTypeText.text = s.roundUnitType == Scenario.RoundUnitType.Hour ? I18n.instance.GetValue("RoundUnitHour") : I18n.instance.GetValue("RoundUnitSOL");
-
         // The hardcore roll, deck generation and shuffle happen before quests and the intro, and
         // the first card is drawn only in RoundStart, after the intro screen has closed.
         HardcoreEventRoundRoll();
@@ -449,6 +447,7 @@ public class ScenarioPlayer : MonoBehaviour
         title.text = scenarioNameUC = scenarioName.ToUpperInvariant();
         scenarioCode = s.code;
         roundUnit = s.roundUnitType;
+        roundTypeText.text = s.roundUnitType == Scenario.RoundUnitType.Hour ? I18n.instance.GetValue("RoundUnitHour") : I18n.instance.GetValue("RoundUnitSOL");
         winningType = s.winningType;
         winThreshold = s.winThreshold;
         outro = s.outro;
