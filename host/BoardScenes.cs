@@ -36,6 +36,7 @@ public static partial class Scenes
         bottomRight.transform.position = new Vector3(8f, -5f, 0f);
         TokenSelect tokens = Add<TokenSelect>("TokenSelect", c);
         tokens.CameraView = boardCamera;
+        tokens.CurrentSelectables = new List<Lean.Touch.LeanSelectable>();
         CameraMove move = Add<CameraMove>("CameraMove", c);
         move.Camera = boardCamera;
         move.TopLeft = topLeft;

@@ -114,6 +114,8 @@ public static class App
                 return "disabled: button \"" + name + "\"";
             button.Press();
         }
+        else if (!go.GetComponent<Toggle>().interactable)
+            return "disabled: toggle \"" + name + "\"";
         else
             go.GetComponent<Toggle>().Press();
         return "";
@@ -229,7 +231,7 @@ public static class App
             sb.Append("Button ").Append(name).Append(button.interactable ? "" : " (disabled)").Append('\n');
         Toggle toggle = go.GetComponent<Toggle>();
         if (toggle != null)
-            sb.Append("Toggle ").Append(name).Append(toggle.isOn ? ": on" : ": off").Append('\n');
+            sb.Append("Toggle ").Append(name).Append(toggle.isOn ? ": on" : ": off").Append(toggle.interactable ? "" : " (disabled)").Append('\n');
         InputField field = go.GetComponent<InputField>();
         if (field != null)
             sb.Append("Input ").Append(name).Append(": ").Append(OneLine(field.text)).Append('\n');

@@ -131,8 +131,8 @@ public static partial class Scenes
         LanguageSelector languageSelector = language.AddComponent<LanguageSelector>();
         Label("LanguageCaption", language.transform, "LanguageCaption");
         Label("LanguageName", language.transform, "LanguageName");
-        Btn("LanguagePrev", language.transform, languageSelector.Previous);
-        Btn("LanguageNext", language.transform, languageSelector.Next);
+        Btn("LanguagePrev", language.transform, languageSelector.Previous).onClick.AddListener(oc.orientationSelector.Refresh);
+        Btn("LanguageNext", language.transform, languageSelector.Next).onClick.AddListener(oc.orientationSelector.Refresh);
         Btn("MusicCredits", o, oc.MusicCreditsOpenURL);
         Btn("OptionsBack", o, () => ScreensManager.ShowScreen(mainMenu));
 
@@ -184,8 +184,10 @@ public static partial class Scenes
         ap.toggleLog.group = tabs;
         ap.toggleQuests.group = tabs;
         ap.toggleLog.isOn = true;
-        ap.notifyLog = Go("NotifyLog", a).AddComponent<NotificationIcon>();
-        ap.notifyQuests = Go("NotifyQuests", a).AddComponent<NotificationIcon>();
+        // The badges are a "!" label, so `show` lists them while they are up.
+        ap.notifyLog = Label("NotifyLog", a).gameObject.AddComponent<NotificationIcon>();
+        ap.notifyQuests = Label("NotifyQuests", a).gameObject.AddComponent<NotificationIcon>();
+        ap.notifyLog.GetComponent<Text>().text = ap.notifyQuests.GetComponent<Text>().text = "!";
         ap.notifyLog.gameObject.SetActive(false);
         ap.notifyQuests.gameObject.SetActive(false);
         ap.panelCaption = Label("PanelCaption", a);
@@ -201,6 +203,9 @@ public static partial class Scenes
         sp.popupsMangager = pm;
         pm.timeMissionSuccesMessage = Popup<MessageScreen>("TimeSuccess", p, false);
         pm.missionSuccessMessage = Popup<MessageScreen>("Success", p, false);
+        // ScenarioWin shows both with empty texts, so they keep the scene's own message.
+        pm.timeMissionSuccesMessage.messageText.gameObject.AddComponent<I18nLabel>().key = "TimeMissionSuccess";
+        pm.missionSuccessMessage.messageText.gameObject.AddComponent<I18nLabel>().key = "MissionSuccess";
         sp.shareLabel = Go("Share", pm.missionSuccessMessage.transform).AddComponent<WinShareController>();
         sp.shareLabel.label = Label("ShareLabel", sp.shareLabel.transform);
         pm.questMessage = Popup<MessageScreen>("QuestMessage", p, false);

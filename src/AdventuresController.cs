@@ -40,6 +40,7 @@ public class AdventuresController : MonoBehaviour
 
         Adventure adventure = candidates[Random.Range(0, candidates.Count)];
         discards.Add(adventure.id);
+        SaveIfInPlay();
 
         if (adventure.decision)
             adventurePrompt.Show(adventure.title, adventure.ToStringAdventure(), delegate () { Apply(adventure); }, delegate () { });
@@ -65,6 +66,14 @@ public class AdventuresController : MonoBehaviour
 
         if (adventure.followupQuestID > 0)
             QuestsController.instance.AddQuest(adventure.followupQuestID, autoStart: true);
+        SaveIfInPlay();
+    }
+
+    // the discard and the consequence are kept in the autosave of the mission in play
+    private void SaveIfInPlay()
+    {
+        if (ScenarioPlayer.instance.IsCurrentGameSaved())
+            ScenarioPlayer.instance.SaveCurrentGame();
     }
 
     public AdventureStateData SaveState()

@@ -26,6 +26,8 @@ public class CampaignController : MonoBehaviour
         currentCampaign = c;
         difficulty = d;
         scenarioNumber = -1;
+        // A new campaign starts its statistics from zero.
+        CampaignStats.instance.Restore(new CampaignStatsData());
         var cfg = Configuration.instance.singlesSenariosDateConfig;
         date = new MartianDate(cfg.year, cfg.month, cfg.day);
         ScenarioStart();

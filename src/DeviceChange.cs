@@ -15,13 +15,13 @@ public class DeviceChange : MonoBehaviour
 
     void Start()
     {
+        isAlive = true;
         StartCoroutine(CheckForChange());
     }
 
     private static DeviceOrientation orientation;
     /// <summary>
-    /// isAlive is static, so once any instance is destroyed it stays false, and coroutines started
-    /// by later instances stop after one pass.
+    /// isAlive is static: destroying an instance clears it, and a new instance sets it again on Start.
     /// </summary>
     private static bool isAlive = true;
     IEnumerator CheckForChange()

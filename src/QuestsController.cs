@@ -144,6 +144,9 @@ public class QuestsController : MonoBehaviour
                 next.isLocked = false;
         }
         Refresh(q);
+        // a tick is kept in the autosave of the mission in play
+        if (ScenarioPlayer.instance.IsCurrentGameSaved())
+            ScenarioPlayer.instance.SaveCurrentGame();
     }
 
     private void Refresh(QuestStateData q)

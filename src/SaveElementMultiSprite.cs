@@ -37,8 +37,9 @@ public class SaveElementMultiSprite : SaveElement
 
     public override void RestoreState(int side, bool hide, bool remove, int count)
     {
-        base.RestoreState(side, hide, remove, count);
+        // The side's sprite is set first, so a saved hidden or removed state is not shown again.
         Set(side);
+        base.RestoreState(side, hide, remove, count);
         // Group rules run with removeTooMany after a load so surplus grouped pieces are removed.
         CheckGroups(true);
     }

@@ -28,6 +28,7 @@ public class SaveElementSprite : SaveElement
 
         if (wasHeld)
         {
+            NumberOfElements = 0;
             AnimateHide();
         }
     }
@@ -49,6 +50,7 @@ public class SaveElementSprite : SaveElement
         else
         {
             NumberOfElements = count;
+            GetComponent<SpriteRenderer>().sprite = orgSprite;
             Show();
             ShowCounter(NumberOfElements, MaxNumberOfElements);
         }

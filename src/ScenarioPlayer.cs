@@ -244,7 +244,7 @@ public class ScenarioPlayer : MonoBehaviour
     {
         popupsMangager.quitConfirm.Show(string.Empty, I18n.instance.GetValue("QuitMissionConfirmationMessage"), delegate ()
         {
-            ScenarioBreakAndExit(false);
+            ScenarioBreakAndExit(true);
         });
     }
 
@@ -270,8 +270,8 @@ public class ScenarioPlayer : MonoBehaviour
     }
 
     /// <summary>
-    /// Mirrors TestDefeatConditions: a campaign death fails the scenario and drops the autosave at
-    /// once, and only the first campaign scenario and single missions offer a restart.
+    /// Mirrors TestDefeatConditions: a death drops the autosave at once (a campaign death also fails
+    /// the scenario), and only the first campaign scenario and single missions offer a restart.
     /// </summary>
     public void DeathConfirm(string deadPlayerName)
     {
@@ -280,6 +280,8 @@ public class ScenarioPlayer : MonoBehaviour
             CampaignStats.instance.ScenarioBreakOrFail();
             RemoveCurrentGame();
         }
+        else
+            RemoveCurrentGame();
 
         System.Action restartOrResumeAction = null;
         System.Action failAction = null;
@@ -648,9 +650,9 @@ public class ScenarioPlayer : MonoBehaviour
     }
 
     /// <summary>
-    /// The mission is lost only on the exact round equal to the limit. In a campaign the stats are
-    /// marked failed and the autosave is removed before the popup appears, so backing out of the
-    /// popup cannot bring the run back.
+    /// The mission is lost only on the exact round equal to the limit. The autosave is removed (and in
+    /// a campaign the stats are marked failed) before the popup appears, so backing out of the popup
+    /// cannot bring the run back.
     /// </summary>
     private bool TestDefeatConditions()
     {
@@ -683,6 +685,7 @@ public class ScenarioPlayer : MonoBehaviour
             }
             else
             {
+                RemoveCurrentGame();
                 failAction = delegate ()
                 {
                     ScenarioRestart();
