@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Accept = Continue (only when a default action is given), Restart (only when a restart action is
-/// given), reject = Exit.
+/// given), reject = Exit. Without a title, the fail reason gives it.
 /// </summary>
 public class MissionFailureScreen : MessageScreen
 {
@@ -14,16 +14,14 @@ public class MissionFailureScreen : MessageScreen
     }
 
     public Button restartButton;
-    public FailReason reason;
 
     private Action restartAction;
 
     public void Show(string title, string reasonText, Action defaultAction, Action restartAction, Action exitAction, FailReason failReason)
     {
-        reason = failReason;
         this.restartAction = restartAction;
         if (string.IsNullOrEmpty(title))
-            title = I18n.instance.GetValue("MissionFailure");
+            title = I18n.instance.GetValue(failReason == FailReason.PlayerDead ? "PlayerDeadFailure" : "MissionFailure");
         Show(title, reasonText, defaultAction, exitAction);
         if (acceptButton != null)
             acceptButton.gameObject.SetActive(defaultAction != null);

@@ -8,7 +8,7 @@ public class BoardSaveTests : SceneTest
     public static string Pieces() => string.Join("\n", Camp.Lines().Where(l => l.StartsWith("Piece ") && !l.Contains("Site_")));
     public static SaveElement Piece(string name) =>
         Find<BoardSetup>("CampaignSave").GetComponentsInChildren<SaveElement>(true).First(x => x.name == name);
-    public static void OpenSave()
+    internal static void OpenSave()
     {
         var f = FileStructureInterface.instance;
         BoardSetupController.instance.ShowSave(f.campaigns[0], f.scenarios.Find(s => s.code == "C01"), null);
