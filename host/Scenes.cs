@@ -245,16 +245,16 @@ public static partial class Scenes
         reward.SetActive(false);
         sp.missionReward = reward.AddComponent<MissionReward>();
         Label("RewardTitle", reward.transform, "RewardTitle");
-        sp.missionReward.rewardText = Label("RewardText", reward.transform);
-        Btn("RewardClose", reward.transform, sp.missionReward.Close);
+        sp.missionReward.messageText = Label("RewardText", reward.transform);
+        sp.missionReward.acceptButton = Btn("RewardClose", reward.transform, sp.missionReward.Accept);
 
         GameObject summary = Go("Summary", p);
         summary.SetActive(false);
         sp.campaignMissionSummary = summary.AddComponent<CampaignMissionSummary>();
         Label("SummaryTitle", summary.transform, "SummaryTitle");
-        sp.campaignMissionSummary.statsText = Label("SummaryStats", summary.transform);
-        Btn("SummaryContinue", summary.transform, sp.campaignMissionSummary.Continue);
-        sp.campaignMissionSummary.saveButton = Btn("SummarySave", summary.transform, sp.campaignMissionSummary.Save);
+        sp.campaignMissionSummary.messageText = Label("SummaryStats", summary.transform);
+        sp.campaignMissionSummary.acceptButton = Btn("SummaryContinue", summary.transform, sp.campaignMissionSummary.Accept);
+        Btn("SummarySave", summary.transform, sp.campaignMissionSummary.Save);
     }
 
     /// <summary>A popup: title and message texts, accept (and reject) buttons named after it.</summary>

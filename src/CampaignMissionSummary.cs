@@ -1,36 +1,18 @@
 using System;
-using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Shown after a won campaign mission that is not the last: advances the campaign and shows the
-/// campaign stats, with a button to save the campaign.
+/// campaign stats; accept goes on, Save opens the board save view.
 /// </summary>
-public class CampaignMissionSummary : MonoBehaviour
+public class CampaignMissionSummary : MessageScreen
 {
-    public Text statsText;
-    public Button saveButton;
-
-    private Action after;
-
     public void Show(Action after)
     {
-        this.after = after;
         CampaignController.instance.CampaignAdvance();
         CampaignStats stats = CampaignStats.instance;
-        statsText.text = I18n.instance.GetValue("MissionsWon") + " " + stats.missionsWon + "\n"
+        Show(string.Empty, I18n.instance.GetValue("MissionsWon") + " " + stats.missionsWon + "\n"
             + I18n.instance.GetValue("MissionsFailed") + " " + stats.missionsFailed + "\n"
-            + I18n.instance.GetValue("RoundsPlayed") + " " + stats.roundsPlayed;
-        gameObject.SetActive(true);
-    }
-
-    public void Continue()
-    {
-        Action action = after;
-        after = null;
-        gameObject.SetActive(false);
-        if (action != null)
-            action();
+            + I18n.instance.GetValue("RoundsPlayed") + " " + stats.roundsPlayed, after);
     }
 
     public void Save()

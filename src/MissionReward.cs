@@ -1,26 +1,12 @@
 using System;
-using UnityEngine;
-using UnityEngine.UI;
 
-public class MissionReward : MonoBehaviour
+/// <summary>
+/// The reward after a won campaign mission; its accept button closes it and goes on.
+/// </summary>
+public class MissionReward : MessageScreen
 {
-    public Text rewardText;
-
-    private Action after;
-
     public void ShowRewards(Action after)
     {
-        this.after = after;
-        rewardText.text = I18n.instance.GetValue("MissionRewardText");
-        gameObject.SetActive(true);
-    }
-
-    public void Close()
-    {
-        Action action = after;
-        after = null;
-        gameObject.SetActive(false);
-        if (action != null)
-            action();
+        Show(string.Empty, I18n.instance.GetValue("MissionRewardText"), after);
     }
 }
