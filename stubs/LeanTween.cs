@@ -18,7 +18,7 @@ public class LTDescr
 {
     internal GameObject gameObject;
     internal bool hasGameObject, started, done;
-    internal float time, delay, passed;
+    internal float time, passed;
     internal int tickedFrame = -1;
     internal LeanTweenType ease = LeanTweenType.linear;
     internal Action begin;              // captures the "from" value
@@ -29,7 +29,6 @@ public class LTDescr
 
     public LTDescr setEase(LeanTweenType easeType) { ease = easeType; return this; }
     public LTDescr setEaseOutBounce() => setEase(LeanTweenType.easeOutBounce);
-    public LTDescr setDelay(float delay) { this.delay = delay; return this; }
     public LTDescr setOnComplete(Action onComplete) { this.onComplete = onComplete; return this; }
     public LTDescr setOnUpdate(Action<float> onUpdate) { onUpdateFloat = onUpdate; return this; }
     public LTDescr setOnUpdate(Action<Vector3> onUpdate) { onUpdateVector3 = onUpdate; return this; }
@@ -43,7 +42,6 @@ public class LTDescr
         if (tickedFrame == EngineLoop.frameCount) return false;
         tickedFrame = EngineLoop.frameCount;
         if (Dead) { done = true; return true; }
-        if (delay > 0) { delay -= Time.deltaTime; if (delay > 1e-4f) return false; }
         try
         {
             if (!started) { started = true; begin?.Invoke(); }

@@ -105,7 +105,6 @@ namespace UnityEngine
         public class Entry
         {
             [XmlAttribute] public string key;
-            [XmlAttribute] public bool isInt;
             public string value;
         }
 
@@ -147,13 +146,9 @@ namespace UnityEngine
         }
 
         public static string GetString(string key, string defaultValue = "") =>
-            Data.TryGetValue(key, out var e) && !e.isInt ? e.value ?? "" : defaultValue;
+            Data.TryGetValue(key, out var e) ? e.value ?? "" : defaultValue;
         public static void SetString(string key, string value) => Data[key] = new Entry { key = key, value = value ?? "" };
-        public static int GetInt(string key, int defaultValue = 0) =>
-            Data.TryGetValue(key, out var e) && e.isInt && int.TryParse(e.value, out int v) ? v : defaultValue;
-        public static void SetInt(string key, int value) => Data[key] = new Entry { key = key, isInt = true, value = value.ToString() };
         public static bool HasKey(string key) => Data.ContainsKey(key);
         public static void DeleteKey(string key) => Data.Remove(key);
-        public static void DeleteAll() => Data.Clear();
     }
 }

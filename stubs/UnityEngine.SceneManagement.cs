@@ -9,7 +9,6 @@ namespace UnityEngine.SceneManagement
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1f : 0f;
     }
 
     public static class SceneManager
@@ -26,8 +25,6 @@ namespace UnityEngine.SceneManagement
             pending.Add((sceneBuildIndex, op));
             return op;
         }
-
-        public static void LoadScene(int sceneBuildIndex) => Load(sceneBuildIndex);
 
         internal static bool HasPending => pending.Count > 0;
 

@@ -57,7 +57,6 @@ namespace UnityEngine
             return res.ToArray();
         }
 
-        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
     }
 
     public sealed class GameObject : Object
@@ -562,7 +561,6 @@ namespace UnityEngine
         public Vector3 localPosition { get => lp; set => lp = value; }
         public Quaternion localRotation { get => lr; set => lr = value; }
         public Vector3 localScale { get => ls; set => ls = value; }
-        public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
 
         public Vector3 position
         {
@@ -627,12 +625,6 @@ namespace UnityEngine
         public readonly float min, max;
         public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
     }
-    public sealed class TextAreaAttribute : PropertyAttribute
-    {
-        public readonly int minLines = 3, maxLines = 3;
-        public TextAreaAttribute() { }
-        public TextAreaAttribute(int minLines, int maxLines) { this.minLines = minLines; this.maxLines = maxLines; }
-    }
 
     public static class Time
     {
@@ -647,7 +639,6 @@ namespace UnityEngine
     {
         static void Write(object message) => Console.Error.WriteLine(message?.ToString() ?? "Null");
         public static void Log(object message) => Write(message);
-        public static void LogWarning(object message) => Write(message);
         public static void LogError(object message) => Write(message);
         public static void LogException(Exception exception) => LogError(exception);
         public static void LogFormat(string format, params object[] args) => Write(string.Format(format, args));
@@ -710,8 +701,6 @@ namespace UnityEngine
     {
         public static DeviceOrientation deviceOrientation { get; set; } = DeviceOrientation.Unknown;
         public static List<Touch> touches = new List<Touch>();
-        public static int touchCount => touches.Count;
-        public static Touch GetTouch(int index) => touches[index];
     }
 
     public class AudioListener : Behaviour
