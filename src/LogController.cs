@@ -96,15 +96,7 @@ public class LogController : MonoBehaviour
                 eventStartDate = tn.eventStartDate,
                 roundsToWaitCounter = tn.roundsToWaitCounter
             }),
-            records = records.ConvertAll(r => new ActionLogRecordData
-            {
-                cardId = r.cardId,
-                numberOfRounds = r.numberOfRounds,
-                numberOfRoundsLeft = r.numberOfRoundsLeft,
-                isHighLighted = r.isHighLighted,
-                playerProfession = r.playerProfession,
-                eventStartDate = r.eventStartDate
-            })
+            records = new List<ActionLogRecordData>(records)
         };
     }
 

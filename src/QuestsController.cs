@@ -82,19 +82,7 @@ public class QuestsController : MonoBehaviour
         return new QuestLogStateData
         {
             logState = ScenarioPlayer.instance.actionPanel.GetNotificationStatus(ActionPanel.Content.Quests) ? 1 : 0,
-            quests = quests.ConvertAll(q => new QuestStateData
-            {
-                questId = q.questId,
-                isLocked = q.isLocked,
-                isHighlighted = q.isHighlighted,
-                objectives = q.objectives.ConvertAll(o => new QuestObjectiveStateData
-                {
-                    objectiveId = o.objectiveId,
-                    isOptional = o.isOptional,
-                    isCompleted = o.isCompleted,
-                    isLocked = o.isLocked
-                })
-            })
+            quests = new List<QuestStateData>(quests)
         };
     }
 
