@@ -31,9 +31,9 @@ public static partial class Scenes
         bsc.commonBoardSetup = common;
         Transform c = common.transform;
         topLeft = Go("TopLeft", c);
-        topLeft.transform.position = new Vector3(-8f, 5f, 0f);
+        topLeft.transform.position = new Vector3(-12f, 8f, 0f);
         bottomRight = Go("BottomRight", c);
-        bottomRight.transform.position = new Vector3(8f, -5f, 0f);
+        bottomRight.transform.position = new Vector3(12f, -8f, 0f);
         TokenSelect tokens = Add<TokenSelect>("TokenSelect", c);
         tokens.CameraView = boardCamera;
         tokens.CurrentSelectables = new List<Lean.Touch.LeanSelectable>();

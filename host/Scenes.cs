@@ -166,6 +166,7 @@ public static partial class Scenes
         sp.exitButton = Btn("QuitMission", m, sp.ScenarioQuit);
         Btn("NextRound", m, sp.GoNextRound);
         Btn("Hint", m, sp.HintDisplay);
+        Btn("TimeEvent", m, sp.SetTimeEvent);
         sp.deathButton = Btn("Death", m, sp.DeathStart).gameObject;
         for (int i = 0; i < 4; i++)
         {

@@ -46,6 +46,7 @@ public class AdventuresController : MonoBehaviour
             adventurePrompt.Show(adventure.title, adventure.ToStringAdventure(), delegate () { Apply(adventure); }, delegate () { });
         else
             adventurePrompt.Show(adventure.title, adventure.ToStringAdventure(), delegate () { Apply(adventure); });
+        adventurePrompt.rejectButton.gameObject.SetActive(adventure.decision);
     }
 
     private bool TagsFit(Adventure a)

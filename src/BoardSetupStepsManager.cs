@@ -184,10 +184,10 @@ public class BoardSetupStepsManager : MonoBehaviour
 		// xAngle - 360. This avoids the long way round. For example, going from 10 to 350 becomes
 		// 10 → 0 → -10.
 		if (Mathf.Abs(setupCamera.transform.eulerAngles.x - xAngle) > 180) {
-			LeanTween.value(setupCamera.transform.eulerAngles.x, 0, 0.25f).setOnUpdate((float x) => {
+			LeanTween.value(setupCamera.transform.eulerAngles.x, xAngle > 180f ? 0f : 360f, 0.25f).setOnUpdate((float x) => {
 				setupCamera.transform.rotation = Quaternion.Euler(new Vector3(x, setupCamera.transform.eulerAngles.y, setupCamera.transform.eulerAngles.z));
 			}).setOnComplete(() => {
-				LeanTween.value(setupCamera.transform.eulerAngles.x, xAngle - 360f, 0.25f).setOnUpdate((float x) => {
+				LeanTween.value(setupCamera.transform.eulerAngles.x, xAngle > 180f ? xAngle - 360f : xAngle, 0.25f).setOnUpdate((float x) => {
 					setupCamera.transform.rotation = Quaternion.Euler(new Vector3(x, setupCamera.transform.eulerAngles.y, setupCamera.transform.eulerAngles.z));
 				});
 			});

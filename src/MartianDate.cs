@@ -35,7 +35,8 @@ public class MartianDate
     }
 
     /// <summary>
-    /// Advances by one round: a sol, or an hour (past the last hour the next sol begins).
+    /// Advances by one round: a sol, which leaves no hour, or an hour (past the last hour the next
+    /// sol begins).
     /// </summary>
     public void Tick(Scenario.RoundUnitType unit)
     {
@@ -44,8 +45,8 @@ public class MartianDate
             hour++;
             if (hour < HOURS_IN_DAY)
                 return;
-            hour = 0;
         }
+        hour = 0;
         AddDays(1);
     }
 

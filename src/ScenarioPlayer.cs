@@ -244,7 +244,7 @@ public class ScenarioPlayer : MonoBehaviour
     {
         popupsMangager.quitConfirm.Show(string.Empty, I18n.instance.GetValue("QuitMissionConfirmationMessage"), delegate ()
         {
-            ScenarioBreakAndExit(true);
+            ScenarioBreakAndExit(false);
         });
     }
 
@@ -463,8 +463,8 @@ public class ScenarioPlayer : MonoBehaviour
     }
 
     /// <summary>
-    /// MCEI is set back to up for the next mission. A break also records a failure in the stats,
-    /// even when it is called after a win.
+    /// MCEI is set back to up for the next mission. A break also records a failure in the stats
+    /// while a mission is in progress, so the break that follows a win records none.
     /// </summary>
     private void ScenarioBreakAndExit(bool flushAutoSave, UIScreen fallbackScreen = null)
     {
@@ -650,13 +650,13 @@ public class ScenarioPlayer : MonoBehaviour
     }
 
     /// <summary>
-    /// The mission is lost only on the exact round equal to the limit. The autosave is removed (and in
+    /// The mission is lost once the round reaches or passes the limit. The autosave is removed (and in
     /// a campaign the stats are marked failed) before the popup appears, so backing out of the popup
     /// cannot bring the run back.
     /// </summary>
     private bool TestDefeatConditions()
     {
-        if (roundNumber == roundsLimit)
+        if (roundNumber >= roundsLimit)
         {
             System.Action defaultAction = null;
             System.Action failAction = null;

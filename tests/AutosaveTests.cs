@@ -33,7 +33,10 @@ public class AutosaveTests : SceneTest
         Run("click ToggleQuests");
         Assert.Contains("Toggle Objective1_1: on\n", Show());
         Run("click QuitMission", "click QuitConfirmAccept");
-        Assert.DoesNotContain("Continue\n", Show());
+        Assert.Contains("Button Continue\n", Show());
+        Restart();
+        Run("click Continue");
+        Assert.Equal(screen.Replace("Toggle Objective1_1: off", "Toggle Objective1_1: on"), Show());
     }
 
     [Fact]

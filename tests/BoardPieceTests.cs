@@ -28,10 +28,10 @@ public class BoardPieceTests : SceneTest
         Is("Tile_B", "side 1, hidden, sprite Placeholder, colour (1, 1, 1, 0.5)");
         Is("Counter_Food", "side 1, shown, sprite Counter_Food, colour (1, 1, 1, 1), count 2");
         Is("Cube_Red", "side 2, shown, colour (0, 1, 0, 1)");
-        Assert.EndsWith("at (8, 5)", P("Cube_Probe"));
+        Assert.EndsWith("at (12, 8)", P("Cube_Probe"));
         Is("Token_Rover", "side 2, shown, sprite Token_Rover_Back");
         Run("pinch 4", "drag 100,100 -3000 -3000");
-        Assert.Equal("Camera BoardCamera: at (3.89, 2.69, -4)", Cam());
+        Assert.Equal("Camera BoardCamera: at (7.89, 5.69, -4)", Cam());
     }
 
     [Fact]
@@ -90,9 +90,9 @@ public class BoardPieceTests : SceneTest
         Run("pinch 0.1");
         Assert.Equal("Camera BoardCamera: at (0, 0, -20)", Cam());
         Run("pinch 9", "drag 100,100 0 3000");
-        Assert.Equal("Camera BoardCamera: at (0, -2.69, -4)", Cam());
+        Assert.Equal("Camera BoardCamera: at (0, -5.69, -4)", Cam());
         Run("drag Cube_Probe 300 0");
-        Assert.Equal("Camera BoardCamera: at (0, -2.69, -4)", Cam());
+        Assert.Equal("Camera BoardCamera: at (0, -5.69, -4)", Cam());
         Transform probe = BoardSaveTests.Piece("Cube_Probe").transform;
         Vector2 at = Camera.main.WorldToScreenPoint(probe.position);
         Touch(TouchPhase.Began, at);
@@ -103,7 +103,7 @@ public class BoardPieceTests : SceneTest
         Touch(TouchPhase.Ended, at + new Vector2(-300, 0), new Vector2(600, 300));
         Input.touches.Clear();
         Run("wait 1");
-        Assert.NotEqual("Camera BoardCamera: at (0, -2.69, -4)", Cam());
+        Assert.NotEqual("Camera BoardCamera: at (0, -5.69, -4)", Cam());
         Assert.Equal((1f, 0f), (probe.localScale.x, probe.position.z));
     }
 }

@@ -55,6 +55,10 @@ public class CampaignTests : SceneTest
         Run("click StepReady");
         Camp.Until("Text RoundIntroMessage");
         Assert.Equal("Sol 5, Month 1, Year 1, 01:00", Date);
+        Camp.Win("2_1");
+        Run("click SummaryContinue", "click ContinueCampaign", "click StepReady");
+        Camp.Until("Text RoundIntroMessage");
+        Assert.Matches(@"^Sol \d+, Month 1, Year 1$", Date);
     }
 
     [Fact]
@@ -81,6 +85,7 @@ public class CampaignTests : SceneTest
         Run("click Player_Medic", "click Campaign_1", "click Easy", "click StepReady");
         Camp.Until("Text FailureTitle");
         Assert.True(Camp.Sees("Button FailureRestart") && !Camp.Sees("Button FailureAccept"));
+        Assert.True(Camp.Sees("Text FailureMessage: The mission failed. Restart the first mission, or load a saved game."));
         Run("click FailureReject");
         Assert.Equal((0, 1), (St.missionsWon, St.missionsFailed));
         Camp.Start(0);

@@ -52,6 +52,19 @@ public class CardTests : SceneTest
     }
 
     [Fact]
+    public void TagsNeverPullATurnCardIntoTheDeck()
+    {
+        Run("click Player_Medic");
+        for (int seed = 0; seed < 20; seed++)
+            foreach (string code in new[] { "M01", "M02" })
+            {
+                UnityEngine.Random.InitState(seed);
+                Play.Begin(Play.Sc(code));
+                Assert.Empty(Sp.eventDeckCardIDs.Intersect(Play.Sc(code).cards.Where(c => c.turns.Count > 0).Select(c => c.cardID)));
+            }
+    }
+
+    [Fact]
     public void EachAppActionShows()
     {
         Run("click Player_Medic", "click Player_Engineer");

@@ -35,7 +35,7 @@ public class MissionTests : SceneTest
     [Fact]
     public void SingleMissionFromMenuThroughSetupToWin()
     {
-        Run("click Player_Medic", "click Mission_M01", "click Easy");
+        Run("click Player_Medic", "click Mission_M01", "click Easy", "pinch 0.5", "drag 900,500 300 200");
         Sees("Text StepValue: Start", "Text StepInfo: Set up the board step by step.", "Button StepPrevious (disabled)");
         Run("click StepNext");
         Sees("Text StepValue: Step 1 / 3", "Camera BoardCamera: at (-4, 2, -7)");
@@ -43,6 +43,8 @@ public class MissionTests : SceneTest
         Sees("Text StepValue: End", "Text StepInfo: The board is ready.", "Camera BoardCamera: at (0, 0, -10)", "Button StepNext (disabled)");
         Run("click StepPrevious");
         Sees("Text StepValue: Step 3 / 3", "Camera BoardCamera: at (0, -2, -8)");
+        Run("click StepPrevious");
+        Sees("Text StepValue: Step 2 / 3", "Camera BoardCamera: at (3, 2, -6)");
         Run("click StepReady");
         Sees("Text HintText: Cubes <sprite name=\"cube\"> mark resources.");
         Run("click HintNext", "click HintDone");
@@ -99,10 +101,12 @@ public class MissionTests : SceneTest
         Run("click FailureRestart");
         Sees("Text DifficultyTitle: Night Shift");
         Play.Begin(Play.Sc("M01"));
-        Sp.SetTimeEvent();
+        Run("click TimeEvent");
         Pass();
         for (int i = 0; i < 4; i++)
             Assert.StartsWith("Phase,CleanUp,RoundIntro", Next());
+        // past the limit: 4/3
+        Sp.ExecuteAppAction(new AppAction(AppAction.Type.DecreaseTotalRounds));
         Assert.Equal("Phase,CleanUp", Next());
         Sees("Text TimeFailureMessage: Time is up. The mission failed.", "Button TimeFailureRestart");
         Run("click TimeFailureReject");
@@ -121,7 +125,7 @@ public class MissionTests : SceneTest
         Sees("Text SystemCheckMessage: Objectives completed. You need at least <b>6</b> working systems.");
         Run("click SystemCheckReject");
         Assert.StartsWith("RoundIntro", Pass());
-        Sp.SetTimeEvent();
+        Run("click TimeEvent");
         Next();
         Run("click SystemCheckAccept");
         Assert.Equal("IntroOutro", Pass());
