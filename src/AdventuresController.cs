@@ -42,10 +42,8 @@ public class AdventuresController : MonoBehaviour
         discards.Add(adventure.id);
         SaveIfInPlay();
 
-        if (adventure.decision)
-            adventurePrompt.Show(adventure.title, adventure.ToStringAdventure(), delegate () { Apply(adventure); }, delegate () { });
-        else
-            adventurePrompt.Show(adventure.title, adventure.ToStringAdventure(), delegate () { Apply(adventure); });
+        adventurePrompt.Show(adventure.title, adventure.ToStringAdventure(), delegate () { Apply(adventure); });
+        // Reject, shown only for a decision, closes the prompt without applying it.
         adventurePrompt.rejectButton.gameObject.SetActive(adventure.decision);
     }
 

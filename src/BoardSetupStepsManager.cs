@@ -180,9 +180,10 @@ public class BoardSetupStepsManager : MonoBehaviour
 	/// Tweens only the x Euler angle and keeps y and z.
 	/// </summary>
 	private void RotateCameraTo(float xAngle) {
-		// If the angles are more than 180 degrees apart, the tween goes through 0 and then to
-		// xAngle - 360. This avoids the long way round. For example, going from 10 to 350 becomes
-		// 10 → 0 → -10.
+		// If the angles are more than 180 degrees apart, the tween goes through 0 (through 360 when it
+		// starts above 180) and then to xAngle, taken below 0 when it is above 180. This avoids the
+		// long way round. For example, going from 10 to 350 becomes 10 → 0 → -10, and back
+		// 350 → 360 → 10.
 		if (Mathf.Abs(setupCamera.transform.eulerAngles.x - xAngle) > 180) {
 			LeanTween.value(setupCamera.transform.eulerAngles.x, xAngle > 180f ? 0f : 360f, 0.25f).setOnUpdate((float x) => {
 				setupCamera.transform.rotation = Quaternion.Euler(new Vector3(x, setupCamera.transform.eulerAngles.y, setupCamera.transform.eulerAngles.z));
