@@ -35,6 +35,7 @@ public class AdventuresController : MonoBehaviour
         if (candidates.Count == 0)
         {
             adventurePrompt.Show(I18n.instance.GetValue(adventureType.ToString()), I18n.instance.GetValue("NoAdventuresLeft"));
+            adventurePrompt.rejectButton.gameObject.SetActive(false);
             return;
         }
 
@@ -43,7 +44,7 @@ public class AdventuresController : MonoBehaviour
         SaveIfInPlay();
 
         adventurePrompt.Show(adventure.title, adventure.ToStringAdventure(), delegate () { Apply(adventure); });
-        // Reject, shown only for a decision, closes the prompt without applying it.
+        // Reject, shown only for a drawn adventure with a decision, closes the prompt without applying it.
         adventurePrompt.rejectButton.gameObject.SetActive(adventure.decision);
     }
 

@@ -106,8 +106,7 @@ public class ActionPhaseTests : SceneTest
                 Run("click Adventure_" + type);
                 string t = Regex.Match(Show(), @"AdventurePromptTitle: (.*)\n").Groups[1].Value;
                 drawn += t + ",";
-                if (t != type)
-                    Assert.Equal(t is "Old Crater" or "Ice Vein", Play.Has("AdventurePromptReject"));
+                Assert.Equal(t is "Old Crater" or "Ice Vein", Play.Has("AdventurePromptReject"));
                 Run(t == "Ice Vein" ? "click AdventurePromptReject" : "click AdventurePromptAccept");
             }
         Assert.Matches("^(Old Crater,Dune Field|Dune Field,Old Crater),Exploration,Ice Vein,Gathering,Gathering,Spare Dome,Building,Building,Rock Study,Research,Research,$", drawn);

@@ -115,6 +115,29 @@ public class CardTests : SceneTest
     }
 
     [Fact]
+    public void ShippedM01ShowsTheDustDevilThreatWithinTheMission()
+    {
+        Run("click Player_Medic", "click Mission_M01", "click Easy", "click StepReady", "click HintNext", "click HintDone");
+        int devil = -1, threats = 0, wait = FileStructureInterface.instance.cards.Find(c => c.id == 2).threatRounds;
+        for (int round = 0; round <= Sp.roundsLimit; round++)
+        {
+            string seen = round == 0 ? Play.Pass() : Play.Next();
+            if (Active == 2)
+                devil = round;
+            bool threat = seen.Contains("RoundIntro,Threat,");
+            Assert.Equal(devil >= 0 && round == devil + wait, threat);
+            if (threat)
+            {
+                threats++;
+                Assert.Equal("The dust devil hits the greenhouse: discard 2 food.\n\n" + Sp.date, Find<UnityEngine.UI.Text>("ThreatMessage").text);
+            }
+        }
+        Assert.Equal(1, threats);
+        Play.Next();
+        Play.Sees("Text FailureMessage: Time is up. The mission failed.");
+    }
+
+    [Fact]
     public void AltScenarioCardSwapsMissionAtNextRound()
     {
         Run("click Player_Medic", "click Player_Engineer", "click Player_Geologist", "click Player_Biologist");
