@@ -18,7 +18,7 @@ public class ActionPanel : MonoBehaviour
     public Text panelCaption;
     public Text emptyMissionLogText;
 
-    private Content activePanel;
+    private Content activePanel = Content.Log;
     private bool isRefreshNeeded;
 
 
@@ -148,8 +148,6 @@ public class ActionPanel : MonoBehaviour
         // The toggles are optional; the panel can also be switched only through Show.
         if (toggleLog   != null) toggleLog   .onValueChanged.AddListener(onToggleLog);
         if (toggleQuests!= null) toggleQuests.onValueChanged.AddListener(onToggleQuests);
-
-        activePanel = Content.Log;
     }
     private void OnDestroy()
     {

@@ -149,9 +149,11 @@ public class BoardSetupStepsManager : MonoBehaviour
 
 
 	/// <summary>
-	/// Steps are 1-based here, so steps[currentStep - 1] is the step being shown.
+	/// Steps are 1-based here, so steps[currentStep - 1] is the step being shown. Tweens still running
+	/// from the step before are cancelled first, so they cannot move the camera after this one.
 	/// </summary>
 	private void TranslateCamera() {
+		LeanTween.cancel(gameObject);
 		if (currentStep <= 0) {
 			SetStepInfoText(I18n.instance.GetValue(i18nKeyForIntro));
 			LeanTween.value(gameObject, setupCamera.transform.position, startPosition, stepFirst.time).setOnUpdate((Vector3 x) => {
@@ -185,16 +187,16 @@ public class BoardSetupStepsManager : MonoBehaviour
 		// long way round. For example, going from 10 to 350 becomes 10 → 0 → -10, and back
 		// 350 → 360 → 10.
 		if (Mathf.Abs(setupCamera.transform.eulerAngles.x - xAngle) > 180) {
-			LeanTween.value(setupCamera.transform.eulerAngles.x, xAngle > 180f ? 0f : 360f, 0.25f).setOnUpdate((float x) => {
+			LeanTween.value(gameObject, setupCamera.transform.eulerAngles.x, xAngle > 180f ? 0f : 360f, 0.25f).setOnUpdate((float x) => {
 				setupCamera.transform.rotation = Quaternion.Euler(new Vector3(x, setupCamera.transform.eulerAngles.y, setupCamera.transform.eulerAngles.z));
 			}).setOnComplete(() => {
-				LeanTween.value(setupCamera.transform.eulerAngles.x, xAngle > 180f ? xAngle - 360f : xAngle, 0.25f).setOnUpdate((float x) => {
+				LeanTween.value(gameObject, setupCamera.transform.eulerAngles.x, xAngle > 180f ? xAngle - 360f : xAngle, 0.25f).setOnUpdate((float x) => {
 					setupCamera.transform.rotation = Quaternion.Euler(new Vector3(x, setupCamera.transform.eulerAngles.y, setupCamera.transform.eulerAngles.z));
 				});
 			});
 		}
 		else {
-			LeanTween.value(setupCamera.transform.eulerAngles.x, xAngle, 0.5f).setOnUpdate((float x) => {
+			LeanTween.value(gameObject, setupCamera.transform.eulerAngles.x, xAngle, 0.5f).setOnUpdate((float x) => {
 				setupCamera.transform.rotation = Quaternion.Euler(new Vector3(x, setupCamera.transform.eulerAngles.y, setupCamera.transform.eulerAngles.z));
 			});
 		}

@@ -205,11 +205,12 @@ public class SaveElement : LeanSelectableBehaviour
 			GetComponent<Renderer>().enabled = true;
 		}
 
-		// HidePlaceholder clears the sprite, so the sprite is saved first and put back afterwards.
+		// HidePlaceholder clears the sprite, so the sprite is saved first and put back afterwards;
+		// a placeholder left from hiding gives way to the piece's own sprite.
 		if (GetComponent<SpriteRenderer>() != null) {
 			var sprite = GetComponent<SpriteRenderer>().sprite;
 			HidePlaceholder();
-			GetComponent<SpriteRenderer>().sprite = sprite;
+			GetComponent<SpriteRenderer>().sprite = Placeholder != null && sprite == Placeholder ? orgSprite : sprite;
 		}
 	}
 

@@ -50,7 +50,6 @@ public class SaveElementSprite : SaveElement
         else
         {
             NumberOfElements = count;
-            GetComponent<SpriteRenderer>().sprite = orgSprite;
             Show();
             ShowCounter(NumberOfElements, MaxNumberOfElements);
         }

@@ -114,6 +114,7 @@ public class ScenarioPlayer : MonoBehaviour
     {
         GlobalAudio.instance.PlayScenarioMusic();
         SetRandomDate();
+        isTimeEvent = false;
         ScenarioInit(s, difficulty, false);
     }
 
@@ -121,6 +122,7 @@ public class ScenarioPlayer : MonoBehaviour
     {
         GlobalAudio.instance.PlayScenarioMusic();
         this.date = new MartianDate(date);
+        isTimeEvent = false;
         ScenarioInit(s, difficulty, true);
     }
 
@@ -468,7 +470,7 @@ public class ScenarioPlayer : MonoBehaviour
     /// </summary>
     private void ScenarioBreakAndExit(bool flushAutoSave, UIScreen fallbackScreen = null)
     {
-        MCEIStatus = true;
+        MCEIToggle(true);
         popupsMangager.Reset();
 		popupsMangager.Hide();
         if (flushAutoSave)

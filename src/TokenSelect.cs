@@ -199,8 +199,8 @@ public class TokenSelect : MonoBehaviour
 
         foreach (var s in CurrentSelectables)
         {
-            // Throws on a destroyed entry left in the list, since it is not skipped here.
-            if (s.IsMovable) return true;
+            // Destroyed entries left in the list are skipped, as in the other loops.
+            if (s != null && s.IsMovable) return true;
         }
 
         return false;

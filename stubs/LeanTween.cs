@@ -107,6 +107,9 @@ public static class LeanTween
 
     public static void cancelAll() => running.Clear();
 
+    public static void cancel(GameObject gameObject) =>
+        running.RemoveAll(r => r is LTDescr d && d.hasGameObject && d.gameObject == gameObject);
+
     internal static void Tick()
     {
         foreach (var r in running.ToArray())

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 static class Play
@@ -43,8 +45,18 @@ public class MissionTests : SceneTest
         Sees("Text StepValue: End", "Text StepInfo: The board is ready.", "Camera BoardCamera: at (0, 0, -10)", "Button StepNext (disabled)");
         Run("click StepPrevious");
         Sees("Text StepValue: Step 3 / 3", "Camera BoardCamera: at (0, -2, -8)");
-        Run("click StepPrevious");
+        // 350 -> 10 degrees takes the short way, through 0
+        Find<Button>("StepPrevious").onClick.Invoke();
+        for (int i = 0; i < 40; i++, EngineLoop.Step())
+            Assert.InRange((Camera.main.transform.eulerAngles.x + 180) % 360 - 180, -10.01f, 10.01f);
         Sees("Text StepValue: Step 2 / 3", "Camera BoardCamera: at (3, 2, -6)");
+        // a step left before its tweens end: the next one's camera pose stands
+        Find<Button>("StepNext").onClick.Invoke();
+        EngineLoop.Step();
+        Find<Button>("StepNext").onClick.Invoke();
+        Run("wait 1");
+        Sees("Text StepValue: End", "Camera BoardCamera: at (0, 0, -10)");
+        Assert.Equal(0f, Camera.main.transform.eulerAngles.x, 2);
         Run("click StepReady");
         Sees("Text HintText: Cubes <sprite name=\"cube\"> mark resources.");
         Run("click HintNext", "click HintDone");
@@ -140,6 +152,10 @@ public class MissionTests : SceneTest
         Run("click ToggleQuests", "click Objective5_1");
         Next();
         Sees("Text SystemCheckMessage: Objectives completed.");
+        // the time event was the mission before's
+        Run("click SystemCheckAccept");
+        Pass();
+        Sees("Text SuccessMessage: Mission accomplished!");
     }
 
     [Fact]

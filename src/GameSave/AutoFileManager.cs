@@ -30,15 +30,16 @@ namespace GameSave
 		}
 
 		/// <summary>
-		/// Deletes the entry and strips its name from the index text. Does nothing unless the index
-		/// text contains the name.
+		/// Deletes the entry and drops its line from the index. Does nothing unless the index lists
+		/// the name.
 		/// </summary>
 		public void RemoveGameState()
 		{
 			string autoStatsString = PlayerPrefs.GetString(fileLocation, "");
-			if(autoStatsString.Contains(fileName)){
+			List<string> autoStats = new List<string>(autoStatsString.Split('\n'));
+			if(autoStats.Remove(fileName)){
 				PlayerPrefs.DeleteKey(fileName);
-				autoStatsString = autoStatsString.Replace(fileName, "");
+				autoStatsString = string.Join("\n", autoStats);
 				PlayerPrefs.SetString(fileLocation, autoStatsString);
 				PlayerPrefs.Save();
 			}

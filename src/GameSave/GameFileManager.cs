@@ -48,9 +48,10 @@ namespace GameSave
 			}
 
 			string newSavedGamesString = "";
-			// Each remaining entry is written back followed by '\n'.
+			// Each remaining entry is written back followed by '\n'; the empty piece after the last
+			// '\n' is not an entry.
 			foreach(string SaveFileName in savedGames){
-				newSavedGamesString += SaveFileName + "\n";
+				if(SaveFileName.Length > 0) newSavedGamesString += SaveFileName + "\n";
 			}
 
 			PlayerPrefs.SetString(fileLocation, newSavedGamesString);
@@ -102,6 +103,9 @@ namespace GameSave
 			}
 
 			string serializedData = PlayerPrefs.GetString(fileName, "");
+			if(serializedData.Length == 0){
+				return false;
+			}
 
 			XmlSerializer serialize = new XmlSerializer(typeof(T));
 			// Replaces fileData with the stored object, so references held to the previous
