@@ -108,7 +108,7 @@ public static class LeanTween
     public static void cancelAll() => running.Clear();
 
     public static void cancel(GameObject gameObject) =>
-        running.RemoveAll(r => r is LTDescr d && d.hasGameObject && d.gameObject == gameObject);
+        running.RemoveAll(r => r is LTDescr d && ReferenceEquals(d.gameObject, gameObject));
 
     internal static void Tick()
     {

@@ -152,7 +152,7 @@ public class MissionTests : SceneTest
         Run("click ToggleQuests", "click Objective5_1");
         Next();
         Sees("Text SystemCheckMessage: Objectives completed.");
-        // the time event was the mission before's
+        // the time event belonged to the mission before
         Run("click SystemCheckAccept");
         Pass();
         Sees("Text SuccessMessage: Mission accomplished!");
